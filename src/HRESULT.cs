@@ -1,0 +1,83 @@
+namespace ixlaDor
+{
+    /// <summary>
+    /// Result codes: 0 and 1 are successes, 2 is unknown, and failures sit in two blocks starting
+    /// at 0x400 and 0x800.
+    /// </summary>
+    public enum HRESULT
+    {
+        S_OK = 0,
+        S_FALSE = 1,
+        UNKNOWN = 2,
+
+
+        /// <summary>
+        /// Marker for the first block, not an error itself; its codes run from 0x401 to 0x409, e.g.
+        /// FAIL_TO_GET_BATTERY is 0x400 + 7 = 0x407.
+        /// </summary>
+        ERROR_ID_BEGIN = 0x400,
+        REMOTE_CALL_EXCEPTION = ERROR_ID_BEGIN + 1,
+        FAIL_GET_RESOURCE = ERROR_ID_BEGIN + 2,
+        FAIL_EXECUTE_VIEW = ERROR_ID_BEGIN + 3,
+        FAIL_TO_UPDATE = ERROR_ID_BEGIN + 4,
+        FILE_DOESNOT_EXIST = ERROR_ID_BEGIN + 5,
+        FAIL_TO_NAVIGATE = ERROR_ID_BEGIN + 6,
+        FAIL_TO_GET_BATTERY = ERROR_ID_BEGIN + 7,
+        FAIL_TO_GET_VIEW = ERROR_ID_BEGIN + 8,
+        ERROR_COLUMN_NAME = ERROR_ID_BEGIN + 9,
+
+
+        /// <summary>
+        /// Unlike ERROR_ID_BEGIN this is a real error and also the base of the second block, so
+        /// codes run from 0x800 to 0x821.
+        /// </summary>
+        FAIL_INIT_DEVICEMONITOR = 0x800,
+        FAIL_HEARTBEAT = FAIL_INIT_DEVICEMONITOR + 1,
+        FAIL_CONNECT_DEVICE = FAIL_INIT_DEVICEMONITOR + 2,
+        FAIL_CONNECT_BATTERY = FAIL_INIT_DEVICEMONITOR + 3,
+        FAIL_DISCONNECT_DEVICE = FAIL_INIT_DEVICEMONITOR + 4,
+        FAIL_DISCONNECT_BATTERY = FAIL_INIT_DEVICEMONITOR + 5,
+        FAIL_GETBATTERY = FAIL_INIT_DEVICEMONITOR + 6,
+        LANGUAGE_INVALID = FAIL_INIT_DEVICEMONITOR + 7,
+        FAIL_GET_CONFIG = FAIL_INIT_DEVICEMONITOR + 8,
+        THEME_RESOURCE__INVALID = FAIL_INIT_DEVICEMONITOR + 9,
+        ERROR_NODATA_REPORT = FAIL_INIT_DEVICEMONITOR + 10,
+        CONFIG_FILE_INVALID = FAIL_INIT_DEVICEMONITOR + 11,
+        FAIL_OPEN_FILE = FAIL_INIT_DEVICEMONITOR + 12,
+        FILE_NOT_EXIST = FAIL_INIT_DEVICEMONITOR + 13,
+        PORT_VALUE_INVALID = FAIL_INIT_DEVICEMONITOR + 14,
+        FAIL_TOSHOW_FILEOPENDLG = FAIL_INIT_DEVICEMONITOR + 15,
+        FAIL_TOCHANGE_FILECTRLTEXT = FAIL_INIT_DEVICEMONITOR + 16,
+        FAIL_TOSHOW_FILESAVEDLG = FAIL_INIT_DEVICEMONITOR + 17,
+        FILE_NAME_TOOLONG = FAIL_INIT_DEVICEMONITOR + 18,
+        FAIL_READONLY_FILE = FAIL_INIT_DEVICEMONITOR + 19,
+        GROUP_NAME_INVALID = FAIL_INIT_DEVICEMONITOR + 20,
+        /// <summary>
+        /// The group and report codes below are named as server-side errors; singular and plural
+        /// names split one group from several.
+        /// </summary>
+        SERVER_ERROR_GROUPNAME_SAME = FAIL_INIT_DEVICEMONITOR + 21,
+        SERVER_ERROR_GROUPNAMES_SAME = FAIL_INIT_DEVICEMONITOR + 22,
+        SERVER_ERROR_GROUPNAME_NOTEXIST = FAIL_INIT_DEVICEMONITOR + 23,
+        SERVER_ERROR_GROUPNAMES_NOTEXIST = FAIL_INIT_DEVICEMONITOR + 24,
+        SERVER_ERROR_GROUPNAME_SAMEANDEXIST = FAIL_INIT_DEVICEMONITOR + 25,
+        SERVER_ERROR_GROUPNAMES_SAMEANDEXIST = FAIL_INIT_DEVICEMONITOR + 26,
+        SERVER_ERROR_GNSAME_GNSEXIST = FAIL_INIT_DEVICEMONITOR + 27,
+        SERVER_ERROR_GNSSAME_GNEXIST = FAIL_INIT_DEVICEMONITOR + 28,
+        SERVER_ERROR_REPORTNAME_EXIST = FAIL_INIT_DEVICEMONITOR + 29,
+        SERVER_ERROR_REPORT_NOT_EXIST = FAIL_INIT_DEVICEMONITOR + 30,
+        SERVER_ERROR_BATTERY_NOT_EXIST = FAIL_INIT_DEVICEMONITOR + 31,
+        SERIALNUMBER_EXIST = FAIL_INIT_DEVICEMONITOR + 32,
+        FAIL_TO_EXECUTE_VIEW = FAIL_INIT_DEVICEMONITOR + 33,
+
+
+
+
+
+        /// <summary>
+        /// One past the last code (0x822); add new codes before it and move it up.
+        /// </summary>
+        ERROR_ID_END = FAIL_INIT_DEVICEMONITOR + 34,
+
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Data;
+using System.Windows.Media.Imaging;
+
+namespace ixlaDor
+{
+    [ValueConversion(typeof(BitmapImage), typeof(int))]
+    public class ImageSourceConverter : IValueConverter
+    {
+        private String[] images = new String[3];
+
+        public ImageSourceConverter()
+        {
+        }
+
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            String type = value as String;
+            // Only the string "0" yields no image. Every other value, non-strings included, builds
+            // a BitmapImage from images[1].
+            if (type == "0")
+                return null;
+
+            return new BitmapImage(new Uri(images[1]));
+        }
+
+         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+         {
+             throw new NotSupportedException();
+         }
+             
+        
+    }
+}
