@@ -11,6 +11,9 @@ namespace ixlaDor
 
         public ImageSourceConverter()
         {
+            images[0] = "pack://application:,,,/ixlaDor;component/Resources/Image0.png";
+            images[1] = "pack://application:,,,/ixlaDor;component/Resources/Image1.png";
+            images[2] = "pack://application:,,,/ixlaDor;component/Resources/Image2.png";
         }
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
