@@ -137,7 +137,7 @@ namespace ixlaDor
         }
 
         /// <summary>
-        /// Every two characters become one byte. Example, hex with IsLittleEndian true: "12345" is
+        /// Every two characters become one byte. Example, hex with isLittleEndian true: "12345" is
         /// padded to "012345" and added as 45 23 01. If a pair fails to parse, byte.Parse throws,
         /// and the bytes added before it stay in the buffer.
         /// </summary>
@@ -158,7 +158,7 @@ namespace ixlaDor
             string strSubStr;
 
             //Read the bytes in order R to L.
-            if (this.IsLittleEndian)
+            if (isLittleEndian)
             {
                 for (int i = 0; i < length; i++)
                 {

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Management;
 using System.Security.Permissions;
 using System.Threading;
@@ -13,6 +15,11 @@ namespace ixlaDor
 {
     public class Utils
     {
+        /// <summary>
+        /// The file in the roaming-user isolated store that WriteToFile replaces.
+        /// </summary>
+        private const string WriteToFileName = "Content.txt";
+
         public static DependencyObject GetDependencyObjectFromVisualTree(DependencyObject startObject,
             Type type)
         {
@@ -129,10 +136,10 @@ namespace ixlaDor
             }
             else
             {
-                for (int i = 0; i < byteLength; i += 2)
+                for (int i = 0; i < byteLength; ++i)
                 {
                     pack = hs.Substring(hs.Length - 2 - i * 2, 2);
-                    bytes[i + offset + byteLength - 1] = Byte.Parse(pack, System.Globalization.NumberStyles.AllowHexSpecifier,
+                    bytes[offset + byteLength - 1 - i] = Byte.Parse(pack, System.Globalization.NumberStyles.AllowHexSpecifier,
                         System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
@@ -258,6 +265,12 @@ namespace ixlaDor
         [IsolatedStorageFilePermission(SecurityAction.Demand, UsageAllowed = IsolatedStorageContainment.AssemblyIsolationByRoamingUser)]
         public static void WriteToFile(string content)
         {
+            IsolatedStorageScope scope = IsolatedStorageScope.User | IsolatedStorageScope.Assembly | IsolatedStorageScope.Roaming;
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetStore(scope, null, null))
+            using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream(WriteToFileName, FileMode.Create, store)))
+            {
+                writer.Write(content);
+            }
         }
 
         [IsolatedStorageFilePermission(SecurityAction.Demand, UsageAllowed = IsolatedStorageContainment.AssemblyIsolationByMachine)]
