@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace ixlaDor.Tests
@@ -7,16 +6,7 @@ namespace ixlaDor.Tests
     {
         private static bool ReadInHex(byte[] buffer, params string[] lines)
         {
-            string path = Path.GetTempFileName();
-            File.WriteAllLines(path, lines);
-            try
-            {
-                return new HexFileTransformer().ReadInHex(buffer, 0x20000, path);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            return TestFiles.WithFile(path => new HexFileTransformer().ReadInHex(buffer, 0x20000, path), lines);
         }
 
         [Fact]
@@ -34,6 +24,20 @@ namespace ixlaDor.Tests
                 if (i != 0x10 && i != 0x11 && i != 0x100)
                     Assert.Equal(0xFF, buffer[i]);
             }
+        }
+
+        [Fact]
+        public void SegmentRecordMovesDataAndARecordPastTheBufferStopsQuietly()
+        {
+            byte[] buffer = new byte[0x20000];
+
+            bool ok = ReadInHex(buffer, ":020000021000EC", ":01001000AB44", ":02FFFF00CDCD66", ":01002000EFF0");
+
+            Assert.True(ok);
+            Assert.Equal(0xAB, buffer[0x10010]);
+            Assert.Equal(0xFF, buffer[0x10]);
+            Assert.Equal(0xFF, buffer[0x1FFFF]);
+            Assert.Equal(0xFF, buffer[0x10020]);
         }
     }
 }
