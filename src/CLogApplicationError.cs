@@ -87,9 +87,11 @@ namespace ixlaDor
             UInt32 logLevel;
             try
             {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Pritatro Solutions\\APS");
-                object value = key.GetValue("ErrorLogLevel");
-                logLevel = (UInt32)(int)value;
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Pritatro Solutions\\APS"))
+                {
+                    object value = key.GetValue("ErrorLogLevel");
+                    logLevel = (UInt32)(int)value;
+                }
             }
             catch
             {

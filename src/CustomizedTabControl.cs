@@ -100,9 +100,9 @@ namespace ixlaDor
             // Only the last of several added items is selected, scrolled into view and focused.
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
-                // The container can be null if it has not been generated yet, in which case the
-                // Focus call below throws.
-                TabItem item = (TabItem)this.ItemContainerGenerator.ContainerFromItem(e.NewItems[e.NewItems.Count - 1]);
+                // Before its container is generated, a tab item stands for itself.
+                object newItem = e.NewItems[e.NewItems.Count - 1];
+                TabItem item = (TabItem)this.ItemContainerGenerator.ContainerFromItem(newItem) ?? newItem as TabItem;
                 if (this.CanNewItemFocused) this.SelectedItem = item;
                 
                 //make visible

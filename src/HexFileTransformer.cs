@@ -60,10 +60,11 @@ namespace ixlaDor
                         // 0x1000 gives 0x10000, so offset 0x0010 lands at 0x10010.
                         lowOffset += hiAddr;
 
-                        // A record running past the buffer ends reading quietly; bytes loaded so
-                        // far stay and bRet is unchanged.
+                        // A record running past the buffer ends reading and fails the load; bytes
+                        // loaded so far stay.
                         if (lowOffset + n > bufSize)
                         {                            
+                            bRet = false;
                             break;
                         }
 
@@ -83,9 +84,9 @@ namespace ixlaDor
                                 //end of file
                                 break;
                             case 2:
-                                // lowOffset already includes hiAddr, so this passes only while
-                                // hiAddr is still 0.
-                                if ((0x0000 == lowOffset) && (2 == n))
+                                // lowOffset already includes hiAddr, so the record's own offset
+                                // is 0 when lowOffset equals hiAddr.
+                                if ((hiAddr == lowOffset) && (2 == n))
                                 {
                                     data = content.Substring(9, 4);
                                     hiAddr = (UInt32)UInt32.Parse(data, System.Globalization.NumberStyles.AllowHexSpecifier);

@@ -19,8 +19,8 @@ namespace ixlaDor
             get { return _Maximum; }
             set
             {
-                // Minimum is not checked when set, so order matters. The constructor sets Maximum
-                // while Minimum is still 0. Example: (-10, -5) gives Maximum 0 and Minimum -10.
+                // Minimum is not checked when set, so order matters. The constructor sets Minimum
+                // first, so (-10, -5) gives Minimum -10 and Maximum -5.
                 if (value < Minimum) _Maximum = this.Minimum;
                 else _Maximum = value;
 
@@ -80,8 +80,8 @@ namespace ixlaDor
             }
             else
             {
-                Maximum = maxValue;
                 Minimum = minValue;
+                Maximum = maxValue;
             }
             Value = 0;
         }

@@ -31,9 +31,10 @@ namespace ixlaDor
             else
             {
                 StringBuilder sb = new StringBuilder();
-                sb.Append(@"^\d{1,");
-                sb.Append(this.MaxLength);
-                sb.Append(@"}$");
+                // Digits with at most one decimal point; a MaxLength of 0 sets no upper limit.
+                sb.Append(@"^(?=.{1,");
+                sb.Append(this.MaxLength > 0 ? this.MaxLength.ToString() : string.Empty);
+                sb.Append(@"}$)\d*\.?\d*$");
                 Regex r = new Regex(sb.ToString());
                 Match m = r.Match(this.Text);
                 if (m.Value != string.Empty)
@@ -64,7 +65,7 @@ namespace ixlaDor
                 return;
             }
 
-            if ((!char.IsDigit(e.Text[0]) && e.Text[0] != '.') || this.Text.Length >= this.MaxLength)
+            if ((!char.IsDigit(e.Text[0]) && e.Text[0] != '.') || (this.MaxLength > 0 && this.Text.Length >= this.MaxLength))
             {
                 e.Handled = true;
             }

@@ -79,11 +79,24 @@ namespace ixlaDor
         }
 
         /// <summary>
-        /// The old file is deleted before the new one is written; if the write then fails, the data
-        /// on disk is lost without notice.
+        /// The new content is written to a side file first; only then is the old file replaced. A
+        /// failure to write it is thrown and leaves the old file as it was.
         /// </summary>
         public void Save()
         {
+            string newFile = UserDataFile + ".new";
+            BinaryWriter bw = null;
+            try
+            {
+                bw = new BinaryWriter(File.Open(newFile, FileMode.Create));
+                byte[] content = SerializerUtil.Serialize(config);
+                bw.Write(content);
+            }
+            finally
+            {
+                if (bw != null) bw.Close();
+            }
+
             FileInfo fileInfo = new FileInfo(UserDataFile);
             if (fileInfo.Exists)
             {
@@ -94,21 +107,7 @@ namespace ixlaDor
                 catch
                 { }
             }
-
-            BinaryWriter bw = null;
-            try
-            {
-                bw = new BinaryWriter(File.Open(UserDataFile, FileMode.Create));
-                byte[] content = SerializerUtil.Serialize(config);
-                bw.Write(content);
-            }
-            catch
-            {
-            }
-            finally
-            {
-                if (bw != null) bw.Close();
-            }
+            File.Move(newFile, UserDataFile);
         }
     }
 }

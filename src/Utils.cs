@@ -232,12 +232,15 @@ namespace ixlaDor
                 pid = string.Empty;
                 try
                 {
-                    ManagementClass mc = new ManagementClass("Win32_Processor");
-                    ManagementObjectCollection moc = mc.GetInstances();
-                    foreach (ManagementObject mo in moc)
+                    using (ManagementClass mc = new ManagementClass("Win32_Processor"))
+                    using (ManagementObjectCollection moc = mc.GetInstances())
                     {
-                        // The IDs of all processors are joined with no separator.
-                        pid += mo.Properties["ProcessorId"].Value.ToString();
+                        foreach (ManagementObject mo in moc)
+                        {
+                            // The IDs of all processors are joined with no separator; a processor
+                            // that reports no ID adds nothing.
+                            pid += mo.Properties["ProcessorId"].Value?.ToString();
+                        }
                     }
                     retryFlag = true;
                     break;

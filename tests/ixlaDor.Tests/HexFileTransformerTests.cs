@@ -27,15 +27,27 @@ namespace ixlaDor.Tests
         }
 
         [Fact]
-        public void SegmentRecordMovesDataAndARecordPastTheBufferStopsQuietly()
+        public void EachSegmentRecordSetsANewBase()
+        {
+            byte[] buffer = new byte[0x20000];
+
+            bool ok = ReadInHex(buffer, ":020000021000EC", ":01001000AB44", ":020000020800F4", ":01001000CD22");
+
+            Assert.True(ok);
+            Assert.Equal(0xAB, buffer[0x10010]);
+            Assert.Equal(0xCD, buffer[0x8010]);
+            Assert.Equal(0xFF, buffer[0x10]);
+        }
+
+        [Fact]
+        public void ARecordPastTheBufferStopsReadingAndFails()
         {
             byte[] buffer = new byte[0x20000];
 
             bool ok = ReadInHex(buffer, ":020000021000EC", ":01001000AB44", ":02FFFF00CDCD66", ":01002000EFF0");
 
-            Assert.True(ok);
+            Assert.False(ok);
             Assert.Equal(0xAB, buffer[0x10010]);
-            Assert.Equal(0xFF, buffer[0x10]);
             Assert.Equal(0xFF, buffer[0x1FFFF]);
             Assert.Equal(0xFF, buffer[0x10020]);
         }
