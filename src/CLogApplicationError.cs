@@ -87,9 +87,9 @@ namespace ixlaDor
             UInt32 logLevel;
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Pritatro Solutions\\APS"))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Constant.STRREGPATHERRORLEVEL))
                 {
-                    object value = key.GetValue("ErrorLogLevel");
+                    object value = key.GetValue(Constant.STRERRORLOGLEVEL);
                     logLevel = (UInt32)(int)value;
                 }
             }

@@ -38,8 +38,8 @@ namespace ixlaDor
         {
             try
             {
-                // Exceptions other than CCustomException are logged with ID 2.
-                UInt32 errorID = 2;
+                // Exceptions other than CCustomException are logged with ID UNKNOWN.
+                UInt32 errorID = (UInt32)HRESULT.UNKNOWN;
                 CCustomException cEx = ex as CCustomException;
                 if (cEx != null)
                 {
@@ -59,7 +59,7 @@ namespace ixlaDor
             {
             bool bFindErrorIDInResource = false;
             CCustomException cEx;
-            UInt32 errorID = 2;
+            UInt32 errorID = (UInt32)HRESULT.UNKNOWN;
             cEx = ex as CCustomException;
             if (cEx != null)
             {

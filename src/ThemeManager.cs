@@ -22,7 +22,7 @@ namespace ixlaDor
 
         public static string[] GetThemes()
         {
-            string[] themes = new string[] { "Default" };
+            string[] themes = new string[] { Constant.THEME_DEFAULT };
             return themes;
         }
 
@@ -41,8 +41,8 @@ namespace ixlaDor
             }
             catch
             {
-                string errorString = Utils.GetResourceString("ThemeInvalid");
-                CCustomException ex = new CCustomException(0x809, "ThemeManager", errorString);
+                string errorString = Utils.GetResourceString(Constant.MSG_THEME_INVALID);
+                CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                 throw ex;
             }
 
@@ -57,8 +57,8 @@ namespace ixlaDor
                 }
                 catch
                 {
-                    string errorString = Utils.GetResourceString("LoadResourceFail");
-                    CCustomException ex = new CCustomException(0x809, "ThemeManager", errorString);
+                    string errorString = Utils.GetResourceString(Constant.MSG_LOAD_RES_FAIL);
+                    CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                     throw ex;
                 }
             }
@@ -74,8 +74,8 @@ namespace ixlaDor
             }
             catch
             {
-                string errorString = Utils.GetResourceString("ThemeInvalid");
-                CCustomException ex = new CCustomException(0x809, "ThemeManager", errorString);
+                string errorString = Utils.GetResourceString(Constant.MSG_THEME_INVALID);
+                CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                 throw ex;
             }
             if (res != null)
@@ -87,8 +87,8 @@ namespace ixlaDor
                 }
                 catch
                 {
-                    string errorString = Utils.GetResourceString("LoadResourceFail");
-                    CCustomException ex = new CCustomException(0x809, "ThemeManager", errorString);
+                    string errorString = Utils.GetResourceString(Constant.MSG_LOAD_RES_FAIL);
+                    CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                     throw ex;
                 }
             }
