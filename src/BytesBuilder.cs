@@ -236,16 +236,16 @@ namespace ixlaDor
         public Int32 GetInt32(int idx)
         {
             if (IsLittleEndian)
-                return (Int32)(byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24));
+                return byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24);
             else
-                return (Int32)((byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]));
+                return (byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]);
         }
         public Int32 GetInt32(int idx, bool isLittleEndian)
         {
             if (isLittleEndian)
-                return (Int32)(byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24));
+                return byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24);
             else
-                return (Int32)((byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]));
+                return (byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]);
         }
 
         public UInt32 GetUInt32(int idx)
@@ -265,17 +265,17 @@ namespace ixlaDor
 
             if (IsLittleEndian)
             {
-                low = (Int32)(byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24));
-                high = (Int32)(byteList[idx + 4] | (byteList[idx + 5] << 8) | (byteList[idx + 6] << 16) | (byteList[idx + 7] << 24));
+                low = byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24);
+                high = byteList[idx + 4] | (byteList[idx + 5] << 8) | (byteList[idx + 6] << 16) | (byteList[idx + 7] << 24);
                 // low goes through UInt32 so its sign bit cannot spread into the high half.
                 // Example: low = -1, high = 0 gives 0x00000000FFFFFFFF, not -1.
                 return (UInt32)low | ((long)high << 32);
             }
             else
             {
-                high = (Int32)((byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]));
+                high = (byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]);
                 // In big-endian order the first four bytes are the high word.
-                low = (Int32)((byteList[idx + 4] << 24) | (byteList[idx + 5] << 16) | (byteList[idx + 6] << 8) | (byteList[idx + 7]));
+                low = (byteList[idx + 4] << 24) | (byteList[idx + 5] << 16) | (byteList[idx + 6] << 8) | (byteList[idx + 7]);
                 return (UInt32)low | ((long)high << 32);
             }
         }
@@ -286,14 +286,14 @@ namespace ixlaDor
             Int32 high;
             if (isLittleEndian)
             {
-                low = (Int32)(byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24));
-                high = (Int32)(byteList[idx + 4] | (byteList[idx + 5] << 8) | (byteList[idx + 6] << 16) | (byteList[idx + 7] << 24));
+                low = byteList[idx] | (byteList[idx + 1] << 8) | (byteList[idx + 2] << 16) | (byteList[idx + 3] << 24);
+                high = byteList[idx + 4] | (byteList[idx + 5] << 8) | (byteList[idx + 6] << 16) | (byteList[idx + 7] << 24);
                 return (UInt32)low | ((long)high << 32);
             }
             else
             {
-                high = (Int32)((byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]));
-                low = (Int32)((byteList[idx + 4] << 24) | (byteList[idx + 5] << 16) | (byteList[idx + 6] << 8) | (byteList[idx + 7]));
+                high = (byteList[idx] << 24) | (byteList[idx + 1] << 16) | (byteList[idx + 2] << 8) | (byteList[idx + 3]);
+                low = (byteList[idx + 4] << 24) | (byteList[idx + 5] << 16) | (byteList[idx + 6] << 8) | (byteList[idx + 7]);
                 return (UInt32)low | ((long)high << 32);
             }
         }
@@ -308,7 +308,7 @@ namespace ixlaDor
         /// </summary>
         public byte[] GetBytes()
         {
-            return byteList.ToArray<byte>();
+            return byteList.ToArray();
         }
 
         /// <summary>

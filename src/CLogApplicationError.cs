@@ -123,7 +123,7 @@ namespace ixlaDor
                         break;
                 }
 
-                string eventMessage = "Error ID:" + ((HRESULT)(int)errorId).ToString() + "\r\n" +
+                string eventMessage = "Error ID:" + ((HRESULT)errorId).ToString() + "\r\n" +
                         "Exception Source:" + exception.Source + "\r\n" +
                         "Message:" + exception.Message + "\r\n" +
                         exception.StackTrace;                

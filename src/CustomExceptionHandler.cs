@@ -18,9 +18,7 @@ namespace ixlaDor
 
         public CustomExceptionHandler()
         {
-            string productName = Constant.STREVENTRESOURCENAME.ToString();
-            string logName = Constant.STREVENTRESOURCENAME.ToString(); ;
-            logApplicationError = new CLogApplicationError(productName, logName);
+            logApplicationError = new CLogApplicationError(Constant.STREVENTRESOURCENAME, Constant.STREVENTRESOURCENAME);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1063:ImplementIDisposableCorrectly")]

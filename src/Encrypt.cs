@@ -25,7 +25,6 @@ namespace ixlaDor
         /// <returns>DateTime date.</returns>
         public static DateTime DecryptDate(UInt16 encryptedDate, byte[] serialNumber)
         {
-            DateTime date;
             UInt16 theDateHack = 0xD900;
             byte nibble1 = (byte)(serialNumber[0] & 0x0f);
             byte nibble2 = (byte)(serialNumber[5] >> 4);
@@ -34,7 +33,7 @@ namespace ixlaDor
 
             while (nibbleDiff-- > 0)
             {
-                if ((UInt16)(encDate & 0x01) > 0)
+                if ((encDate & 0x01) > 0)
                 {
                     encDate >>= 0x01;
                     encDate |= 0x8000;
@@ -45,8 +44,7 @@ namespace ixlaDor
 
             encDate -= theDateHack;
 
-            date = new DateTime((encDate >> 9) + 1980, (int)((encDate >> 5) & 0x0F), encDate & 0x1f);
-            return date;
+            return new DateTime((encDate >> 9) + 1980, (encDate >> 5) & 0x0F, encDate & 0x1f);
         }
 
         /// <summary>
@@ -62,14 +60,13 @@ namespace ixlaDor
         public static UInt16 DecryptData(UInt16 data, int sizeInBytes, byte[] serialNumber)
         {
             UInt16 theDataHack = 0xD8;
-            byte nibble = (byte)(serialNumber[0] & 0x0F);
-            byte lastNibble = nibble;
+            byte lastNibble = (byte)(serialNumber[0] & 0x0F);
 
             if (sizeInBytes == 1)
             {
                 while (lastNibble-- > 0)
                 {
-                    if ((UInt16)(data & 0x01) > 0)
+                    if ((data & 0x01) > 0)
                     {
                         data >>= 0x01;
                         data |= 0x80;
@@ -83,7 +80,7 @@ namespace ixlaDor
             {
                 while (lastNibble-- > 0)
                 {
-                    if ((UInt16)(data & 0x01) > 0)
+                    if ((data & 0x01) > 0)
                     {
                         data >>= 0x01;
                         data |= 0x8000;
@@ -108,8 +105,7 @@ namespace ixlaDor
         /// <returns>Encrypted data value.</returns>
         public static UInt16 EncryptData(UInt16 data, int sizeInBytes, byte[] serialNumber)
         {
-            byte nibble = (byte)(serialNumber[0] & 0x0F);
-            byte lastNibble = nibble;
+            byte lastNibble = (byte)(serialNumber[0] & 0x0F);
             UInt16 theDataHack = 0xD8;
 
             data += theDataHack;

@@ -18,8 +18,7 @@ namespace ixlaDor
         /// <returns></returns>
         public Boolean ReadInHex(byte[] buf, UInt32 bufSize, String fileName)
         {
-            Boolean bRet;
-            bRet = true;
+            Boolean bRet = true;
             // Only a 0x20000-byte (128 KiB) buffer is accepted; buf must be at least that long.
             if (bufSize != 0x20000)
             {
@@ -53,9 +52,9 @@ namespace ixlaDor
                     {
                         // Fixed columns after the leading char: 1-2 length, 3-6 address, 7-8 type,
                         // data from 9. A shorter line throws and ends in the catch below.
-                        n = (UInt32)UInt32.Parse(content.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-                        lowOffset = (UInt32)UInt32.Parse(content.Substring(3, 4), System.Globalization.NumberStyles.AllowHexSpecifier);
-                        recType = (UInt32)UInt32.Parse(content.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                        n = UInt32.Parse(content.Substring(1, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                        lowOffset = UInt32.Parse(content.Substring(3, 4), System.Globalization.NumberStyles.AllowHexSpecifier);
+                        recType = UInt32.Parse(content.Substring(7, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
                         // hiAddr comes from a type 2 record as segment * 16. Example: segment
                         // 0x1000 gives 0x10000, so offset 0x0010 lands at 0x10010.
                         lowOffset += hiAddr;
@@ -76,7 +75,7 @@ namespace ixlaDor
                                 for (int i = 0; i < n; i++)
                                 {
                                     data = content.Substring(9 + 2 * i, 2);
-                                    buf[lowOffset + i] = (byte)byte.Parse(data, System.Globalization.NumberStyles.AllowHexSpecifier);
+                                    buf[lowOffset + i] = byte.Parse(data, System.Globalization.NumberStyles.AllowHexSpecifier);
                                 }
                                 break;
                             // The loop does not stop here; later lines are still read.
@@ -89,7 +88,7 @@ namespace ixlaDor
                                 if ((hiAddr == lowOffset) && (2 == n))
                                 {
                                     data = content.Substring(9, 4);
-                                    hiAddr = (UInt32)UInt32.Parse(data, System.Globalization.NumberStyles.AllowHexSpecifier);
+                                    hiAddr = UInt32.Parse(data, System.Globalization.NumberStyles.AllowHexSpecifier);
                                     hiAddr *= 16;
                                 }
                                 else

@@ -85,7 +85,7 @@ namespace ixlaDor
                     {
                         byte data1 = firmwareData[i];
                         byte data2 = firmwareData[i + 1];
-                        pCrc += (ushort)(((ushort)data2 << 8) | data1);
+                        pCrc += (ushort)((data2 << 8) | data1);
                     }
                     if (pCrc != 0) return null;
                 }//using

@@ -21,8 +21,7 @@ namespace ixlaDor
         /// </summary>
         public static implicit operator BoolReference(bool rhs)
         {
-            BoolReference value = new BoolReference(rhs);
-            return value;
+            return new BoolReference(rhs);
         }
     }
 
@@ -43,8 +42,7 @@ namespace ixlaDor
 
         public static implicit operator IntReference(int rhs)
         {
-            IntReference value = new IntReference(rhs);
-            return value;
+            return new IntReference(rhs);
         }
     }
 
@@ -62,8 +60,7 @@ namespace ixlaDor
 
         public static implicit operator DoubleReference(double rhs)
         {
-            DoubleReference value = new DoubleReference(rhs);
-            return value;
+            return new DoubleReference(rhs);
         }
     }
 
@@ -82,8 +79,7 @@ namespace ixlaDor
 
         public static implicit operator FloatReference(float rhs)
         {
-            FloatReference value = new FloatReference(rhs);
-            return value;
+            return new FloatReference(rhs);
         }
     }
 

@@ -14,8 +14,7 @@ namespace ixlaDor
             DataContractSerializer formatter = CreateSerializer(instance == null ? typeof(object) : instance.GetType());
             formatter.WriteObject(streamer, instance);
             formatter = null;
-            byte[] buffer = streamer.ToArray();
-            return buffer;
+            return streamer.ToArray();
         }
 
         public static T Deserialize<T>(byte[] array)

@@ -42,8 +42,7 @@ namespace ixlaDor
             catch
             {
                 string errorString = Utils.GetResourceString(Constant.MSG_THEME_INVALID);
-                CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
-                throw ex;
+                throw new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
             }
 
             if (res != null)
@@ -58,8 +57,7 @@ namespace ixlaDor
                 catch
                 {
                     string errorString = Utils.GetResourceString(Constant.MSG_LOAD_RES_FAIL);
-                    CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
-                    throw ex;
+                    throw new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                 }
             }
         }
@@ -75,8 +73,7 @@ namespace ixlaDor
             catch
             {
                 string errorString = Utils.GetResourceString(Constant.MSG_THEME_INVALID);
-                CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
-                throw ex;
+                throw new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
             }
             if (res != null)
             {
@@ -88,8 +85,7 @@ namespace ixlaDor
                 catch
                 {
                     string errorString = Utils.GetResourceString(Constant.MSG_LOAD_RES_FAIL);
-                    CCustomException ex = new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
-                    throw ex;
+                    throw new CCustomException((uint)HRESULT.THEME_RESOURCE__INVALID, "ThemeManager", errorString);
                 }
             }
         }

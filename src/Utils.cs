@@ -149,8 +149,7 @@ namespace ixlaDor
         {
             try
             {
-                object resource = Application.Current.TryFindResource(key);
-                return resource;
+                return Application.Current.TryFindResource(key);
             }
             catch
             {
@@ -181,8 +180,7 @@ namespace ixlaDor
         public static string BuildNumber(string originalNumber)
         {
             string[] strArrays = originalNumber.Split(new char[] { '.' });
-            string result = strArrays[0] + "." + strArrays[1] + " (Build " + strArrays[2] + ")";
-            return result;
+            return strArrays[0] + "." + strArrays[1] + " (Build " + strArrays[2] + ")";
         }
 
         /// <summary>
@@ -191,7 +189,6 @@ namespace ixlaDor
         /// </summary>
         public static string Escape(string input)
         {
-            string strInput = input;
             string strReturn = input.Replace("[", "[[]");
             strReturn = strReturn.Replace("]", "[]]");
             // Collapses the "[[[]]" that the two bracket passes make from a "[".
