@@ -60,16 +60,16 @@ namespace ixlaDor
 
         public void Add(short data)
         {
-            short orignal = data;
+            short ordered = data;
 
             // Example: with IsLittleEndian false, 0x1234 is swapped to 0x3412, which BitConverter
             // on a little-endian machine writes as 12 34.
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt16(data);
+                ordered = EndianUtil.SwapInt16(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
 
             Add(buffer);
         }
@@ -83,13 +83,13 @@ namespace ixlaDor
 
         public void Add(int data)
         {
-            int orignal = data;
+            int ordered = data;
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt32(data);
+                ordered = EndianUtil.SwapInt32(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
             Add(buffer);
         }
 
@@ -100,13 +100,13 @@ namespace ixlaDor
 
         public void Add(long data)
         {
-            long orignal = data;
+            long ordered = data;
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt64(data);
+                ordered = EndianUtil.SwapInt64(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
             Add(buffer);
         }
 
@@ -339,13 +339,13 @@ namespace ixlaDor
         /// </summary>
         public void SetInt16(int idx, short data)
         {
-            short orignal = data;
+            short ordered = data;
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt16(data);
+                ordered = EndianUtil.SwapInt16(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
             for (int i = 0; i < buffer.Count(); i++)
             {
                 byteList[idx + i] = buffer[i];
@@ -354,13 +354,13 @@ namespace ixlaDor
 
         public void SetInt32(int idx, int data)
         {
-            int orignal = data;
+            int ordered = data;
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt32(data);
+                ordered = EndianUtil.SwapInt32(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
             for (int i = 0; i < buffer.Count(); i++)
             {
                 byteList[idx + i] = buffer[i];
@@ -369,13 +369,13 @@ namespace ixlaDor
 
         public void SetInt64(int idx, long data)
         {
-            long orignal = data;
+            long ordered = data;
             if (IsLittleEndian != isMachineLittleEndian)
             {
-                orignal = EndianUtil.SwapInt64(data);
+                ordered = EndianUtil.SwapInt64(data);
             }
 
-            byte[] buffer = BitConverter.GetBytes(orignal);
+            byte[] buffer = BitConverter.GetBytes(ordered);
             for (int i = 0; i < buffer.Count(); i++)
             {
                 byteList[idx + i] = buffer[i];

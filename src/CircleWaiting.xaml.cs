@@ -129,7 +129,7 @@ namespace ixlaDor
         /// <summary>
         /// Raise System Control's Route Event
         /// </summary>
-        private void RaiseStoptEvent()
+        private void RaiseStopEvent()
         {
             RoutedEventArgs args = new RoutedEventArgs(RouteStopEvent);
             this.RaiseEvent(args);
@@ -171,7 +171,7 @@ namespace ixlaDor
 
         public void Stop()
         {
-            this.RaiseStoptEvent();
+            this.RaiseStopEvent();
         }
 
         public void Resume()

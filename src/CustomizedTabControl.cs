@@ -106,7 +106,7 @@ namespace ixlaDor
                 if (this.CanNewItemFocused) this.SelectedItem = item;
                 
                 //make visible
-                TabPanel panel = TabControlHelper.FindVirtualizingTabPanel(this);
+                TabPanel panel = TabControlHelper.FindTabPanel(this);
                 if (panel != null)
                     panel.MakeVisible(item, Rect.Empty);
 
@@ -199,7 +199,7 @@ namespace ixlaDor
             {
                 TabItem item = GetItem(index);
                 if (item == null) return;
-                TabPanel panel = TabControlHelper.FindVirtualizingTabPanel(this);
+                TabPanel panel = TabControlHelper.FindTabPanel(this);
 
                 if (panel != null) panel.MakeVisible(item, Rect.Empty);
                 item.Focus();

@@ -12,7 +12,7 @@ namespace ixlaDor
     public static class Encrypt
     {
         private static string _Key = "ENCRYPTION_KEY_PLACEHOLDER";
-        private static byte[] Keys = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+        private static byte[] IV = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 
         /// <summary>
         /// 解密日期算法
@@ -167,7 +167,7 @@ namespace ixlaDor
             try
             {
                 byte[] rgbKey = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
-                byte[] rgbIV = Keys;
+                byte[] rgbIV = IV;
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
                 DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
@@ -192,7 +192,7 @@ namespace ixlaDor
             try
             {
                 byte[] rgbKey = Encoding.UTF8.GetBytes(Key.Substring(0, 8));
-                byte[] rgbIV = Keys;
+                byte[] rgbIV = IV;
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
                 DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
@@ -217,7 +217,7 @@ namespace ixlaDor
             try
             {
                 byte[] rgbKey = Encoding.UTF8.GetBytes(Key.Substring(0, 8));
-                byte[] rgbIV = Keys;
+                byte[] rgbIV = IV;
                 byte[] inputByteArray = Convert.FromBase64String(decryptString);
                 DESCryptoServiceProvider DCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
@@ -243,7 +243,7 @@ namespace ixlaDor
             try
             {
                 byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
-                byte[] rgbIV = Keys;
+                byte[] rgbIV = IV;
                 byte[] inputByteArray = Convert.FromBase64String(decryptString);
                 DESCryptoServiceProvider DCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();

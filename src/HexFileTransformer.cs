@@ -33,15 +33,15 @@ namespace ixlaDor
                 UInt32 hiAddr = 0;
                 UInt32 lowOffset;
                 UInt32 recType;
-                FileInfo file1 = new FileInfo(fileName);
-                if (false == file1.Exists)
+                FileInfo file = new FileInfo(fileName);
+                if (false == file.Exists)
                 {                    
                     MessageBox.Show("Error: Failed to open USB HEX File!");
                     bRet = false;
                     return bRet;
                 }
 
-                using (StreamReader r = file1.OpenText())
+                using (StreamReader r = file.OpenText())
                 {
                     // Bytes that no record covers read as 0xFF.
                     for (int i = 0; i < bufSize; i++)

@@ -39,7 +39,7 @@ namespace ixlaDor
             {
                 // Clamps again on each read because the limits may change after Value was set. The
                 // write-back raises PropertyChanged.
-                decimal value = setValue(numericValue);
+                decimal value = Clamp(numericValue);
                 if (value != numericValue)
                 {
                     numericValue = value;
@@ -49,7 +49,7 @@ namespace ixlaDor
             }
             set
             {
-                numericValue = setValue(value);
+                numericValue = Clamp(value);
             }
         }
 
@@ -99,7 +99,7 @@ namespace ixlaDor
             // Text that is not an Int32 becomes 0 and is then clamped.
             if (!Int32.TryParse(ValueText.Text, out result))
                 result = 0;
-            Value = this.setValue(result);
+            Value = this.Clamp(result);
         }
 
         /// <summary>
@@ -167,11 +167,11 @@ namespace ixlaDor
         }
 
         /// <summary>
-        /// This method is used to set the value of the object.
+        /// This method is used to keep a value within Minimum and Maximum.
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        private decimal setValue(decimal value)
+        private decimal Clamp(decimal value)
         {
             decimal newValue = value;
             if (newValue > Maximum) newValue = Maximum;

@@ -15,7 +15,7 @@ namespace ixlaDor
         /// The TabPanel that hosts the control's tabs, searched breadth first through the visual
         /// tree; null when there is none, e.g. before the template is applied.
         /// </summary>
-        public static TabPanel FindVirtualizingTabPanel(TabControl control)
+        public static TabPanel FindTabPanel(TabControl control)
         {
             Queue<DependencyObject> queue = new Queue<DependencyObject>();
             queue.Enqueue(control);

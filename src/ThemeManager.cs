@@ -28,7 +28,7 @@ namespace ixlaDor
 
         #endregion
 
-        #region ApllyTheme
+        #region ApplyTheme
 
         [SuppressMessage("Microsoft.Design", "CA1054:UriParametersShouldNotBeStrings")]
         public static void ApplyTheme(this Application app, string packUri)

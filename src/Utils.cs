@@ -67,23 +67,23 @@ namespace ixlaDor
             if (bytes == null) return;
             if (bytes.Length < offset + 4) return;
 
-            byte low1 = (byte)(value & 0xff);
-            byte tmp = (byte)((value & 0xff00) >> 8);
-            byte tmp1 = (byte)((value & 0xff0000) >> 16);
-            byte hight1 = (byte)((value & 0xff000000) >> 24);
+            byte byte0 = (byte)(value & 0xff);
+            byte byte1 = (byte)((value & 0xff00) >> 8);
+            byte byte2 = (byte)((value & 0xff0000) >> 16);
+            byte byte3 = (byte)((value & 0xff000000) >> 24);
             if (IsLittleEndian)
             {
-                bytes[offset] = low1;
-                bytes[offset + 1] = tmp;
-                bytes[offset + 2] = tmp1;
-                bytes[offset + 3] = hight1;
+                bytes[offset] = byte0;
+                bytes[offset + 1] = byte1;
+                bytes[offset + 2] = byte2;
+                bytes[offset + 3] = byte3;
             }
             else
             {
-                bytes[offset + 3] = low1;
-                bytes[offset + 2] = tmp;
-                bytes[offset + 1] = tmp1;
-                bytes[offset] = hight1;
+                bytes[offset + 3] = byte0;
+                bytes[offset + 2] = byte1;
+                bytes[offset + 1] = byte2;
+                bytes[offset] = byte3;
             }
         }
 
@@ -92,17 +92,17 @@ namespace ixlaDor
             if (bytes == null) return;
             if (bytes.Length < offset + 2) return;
 
-            byte low1 = (byte)(value & 0xff);
-            byte tmp = (byte)((value & 0xff00) >> 8);
+            byte byte0 = (byte)(value & 0xff);
+            byte byte1 = (byte)((value & 0xff00) >> 8);
             if (IsLittleEndian)
             {
-                bytes[offset] = low1;
-                bytes[offset + 1] = tmp;
+                bytes[offset] = byte0;
+                bytes[offset + 1] = byte1;
             }
             else
             {
-                bytes[offset + 1] = low1;
-                bytes[offset] = tmp;
+                bytes[offset + 1] = byte0;
+                bytes[offset] = byte1;
             }
         }
 
