@@ -22,8 +22,7 @@ namespace ixlaDor
 
         public static string[] GetThemes()
         {
-            string[] themes = new string[] { Constant.THEME_DEFAULT };
-            return themes;
+            return new string[] { Constant.THEME_DEFAULT };
         }
 
         #endregion
